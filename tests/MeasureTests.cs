@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class MeasureTests
+{
+    [Fact]
+    public void getStatusGivesRmsMaxAndMinOfASine()
+    {
+        Player.unload();
+        middlewear middle = new GameObject("middlewear").AddComponent<middlewear>();
+        float[] volt = new float[1000];
+        for (int i = 0; i < volt.Length; i++) volt[i] = 2 * (float)Math.Sin(2 * Math.PI * i / 100);
+        float rms = 0, max = 0, min = 0;
+
+        middle.getStatus(volt, ref rms, ref max, ref min);
+
+        Assert.Equal(2 / Math.Sqrt(2), rms, 3);
+        Assert.Equal(2, max, 3);
+        Assert.Equal(-2, min, 3);
+    }
+}
