@@ -82,14 +82,15 @@ namespace UnityEngine
         }
 
         // Runs frames, about 60 a second, until Application.Quit; then every behaviour gets OnApplicationQuit.
+        // betweenFrames runs after each frame, so the scene has started before it.
         public static void run(Action betweenFrames)
         {
             Application.quitting = false;
             while (!Application.quitting)
             {
                 double start = clock.Elapsed.TotalMilliseconds;
-                betweenFrames();
                 frame();
+                betweenFrames();
                 int rest = (int)(1000.0 / 60 - (clock.Elapsed.TotalMilliseconds - start));
                 if (rest > 0) Thread.Sleep(rest);
             }

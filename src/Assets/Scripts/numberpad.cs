@@ -28,6 +28,8 @@ public class numberpad : Singleton<numberpad>
     }
     public void close()
     {           
+        //입력 중이던 칸이 빈 값으로 덮이지 않도록 포커스를 푼다.
+        OnSelectedInput();
         str = string.Empty;
         gameObject.SetActive(false);
 
