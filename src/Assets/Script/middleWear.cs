@@ -411,5 +411,17 @@ public class middlewear : Singleton<middlewear>
 
         Debug.Log("dsds");
         errorRatio = Mathf.Abs(truth_valueRatio - rmsVolt_ch1 / rmsVolt_ch2) / truth_valueRatio;
+
+        //그래프를 그리는 중이면 최신 데이터로 두 채널의 그래프 데이터를 만든다. 길이는 표시 시간만큼, 점은 500개이다.
+        if (graphMake)
+        {
+            byte[] data1 = null;
+            byte[] data2 = null;
+            myFunctions.getDivdeDataAs2(originData, ref data1, ref data2);
+            int length = VirtualDevice.Instance.getRequiredBufferLength(presentedPreiodMS) / VirtualDevice.Instance.getEnabledChanelCount();
+            float graphMax = 0, graphMin = 0;
+            graphdata_ch1 = getGraphData(data1, 0, length, 500, ref graphMax, ref graphMin, presentmaxVolt_ch1, (float)System.Linq.Enumerable.Average(data1, b => (int)b), calebration1);
+            graphdata_ch2 = getGraphData(data2, 0, length, 500, ref graphMax, ref graphMin, presentmaxVolt_ch2, (float)System.Linq.Enumerable.Average(data2, b => (int)b), calebration2);
+        }
     }
 }
