@@ -66,14 +66,14 @@ public class panel_reportMaker : Singleton<panel_reportMaker>
             Singleton<panel_popup>.Instance.setText("저장될 폴더를 선택해 주세요");
             return;
         }
-        string savePath = savefolder+ @"\temp.png";
+        string savePath = Path.Combine(savefolder, "temp.png");
 
         myFunctions.saveTexture_As_PngFile( (Texture2D)texture_graph.mainTexture,savePath);
         
         ProcessStartInfo startInfo= new ProcessStartInfo();
         startInfo.FileName = "reportMaker.exe";
         string time = DateTime.Now.ToString("yyyyMMdd_hh_mm_ss");
-        string outputpath = savefolder + @"\" + time;
+        string outputpath = Path.Combine(savefolder, time);
         
   
 
