@@ -19,4 +19,16 @@ public class MeasureTests
         Assert.Equal(2, max, 3);
         Assert.Equal(-2, min, 3);
     }
+
+    [Fact]
+    public void findStartPosEndPos_ofFrequency2FindsOnePeriodOfASine()
+    {
+        byte[] data = new byte[5000];
+        for (int i = 0; i < data.Length; i++) data[i] = (byte)Math.Round(128 + 2 * Math.Sin(2 * Math.PI * i / 120) / 0.0768);
+        int startPos = 0, endPos = 0;
+
+        myFunctions.findStartPosEndPos_ofFrequency2(data, ref startPos, ref endPos, 154, 102, 128);
+
+        Assert.Equal(120, endPos - startPos);
+    }
 }

@@ -127,7 +127,7 @@ public class VirtualDevice : Singleton<VirtualDevice>
             {
                 byte[] buf = null;
                 buf = new byte[dataLength];
-                _ReadData(buf, dataLength);
+                _ReadData(buf, buf.Length);
                 stack_data.push(buf);
             }
         }

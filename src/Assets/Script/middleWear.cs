@@ -126,7 +126,7 @@ public class middlewear : Singleton<middlewear>
         liact_Step_ch1 = PlayerPrefs.GetFloat("liact_Step_ch1", 1);
         liact_Step_ch2 = PlayerPrefs.GetFloat("liact_Step_ch2", 1);
 
-        Singleton<VirtualDevice>.Instance.setSamplingPeriod(samplingLengthMs);
+        Singleton<VirtualDevice>.Instance.setSamplingPeriod(Math.Max(samplingLengthMs, presentedPreiodMS * 1.3));
     }
 
     public float get_presentmaxVolt_ch1() { return presentmaxVolt_ch1; }

@@ -144,7 +144,7 @@ public static class  myFunctions
         int checkLength = 50;
         List<int> dataPoint = new List<int>();
         int zeroCounter = 0;
-        for (int i = 600; i < data.Length - 600; i++)
+        for (int i = 1000; i < data.Length - 1000; i++)
         {
             bool sign = getSign(data[i] - avr_integer);
             bool sign2 = getSign(data[i + 1] - avr_integer);
