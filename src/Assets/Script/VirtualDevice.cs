@@ -71,7 +71,7 @@ public class VirtualDevice : Singleton<VirtualDevice>
 
     //바이트 데이터와 전압을 서로 변환하는 함수들이다.
     public static float Data2Volt(int data) {
-        return ((float)data - 128) * 0.0768f;
+        return (data - 128) * 0.0768f;
     }
 
     public static int Volt2Data(float volt) { return (int)(volt / 0.0768f + 128); }
@@ -125,8 +125,7 @@ public class VirtualDevice : Singleton<VirtualDevice>
         {
             if (!isPauseReadData)
             {
-                byte[] buf = null;
-                buf = new byte[dataLength];
+                byte[] buf = new byte[dataLength];
                 _ReadData(buf, buf.Length);
                 stack_data.push(buf);
             }

@@ -182,7 +182,7 @@ public class middlewear : Singleton<middlewear>
         PlayerPrefs.SetFloat("calebration2", calebration2);
     }
 
-    // 단위를 변경하여 그것을 표현하는 단계이다.
+    //마이크로초(us)를 Hz, kHz로 바꾼다.
     double usToHz(double us)
     {
         return 1.0 / (us * 0.000001);
@@ -217,9 +217,8 @@ public class middlewear : Singleton<middlewear>
         //원본 데이터의 일부를 잘라 그래프 길이만큼 다운스케일한다.
         byte[] _tempData = myFunctions.getDownScaledData(myFunctions.subArray(originData, startPos, length), finalLength,ref curAvr,ref curMin,ref curMax);
 
-        //가로선(중간값)의 위치를 정의하여 그것을 표현하는 단계이다.
-        float _logicMiddle = 0;
-        _logicMiddle = VirtualDevice.Data2Volt((int)avrData) + calebVolt;
+        //가로선(중간값)의 위치를 평균값에 보정 전압을 더해 정한다.
+        float _logicMiddle = VirtualDevice.Data2Volt((int)avrData) + calebVolt;
 
         minVolt = 9999;
         maxVolt = -9999;
@@ -228,12 +227,7 @@ public class middlewear : Singleton<middlewear>
         //각 데이터를 전압으로 바꾸고 그래프 비율로 변환한다.
         for (int i = 0; i < _tempData.Length; i++)
         {
-            float prev = graph[i == 0 ? i : i - 1];
-            float next = graph[i == _tempData.Length - 1 ? i : i + 1];
-
-            float _byte = _tempData[i];
-
-            float _volt = VirtualDevice.Data2Volt((int)_byte);
+            float _volt = VirtualDevice.Data2Volt(_tempData[i]);
             graph[i] = volt2RatioOfAC(_volt, _logicMiddle,refMaxVolt);
             if (graph[i] > 1 && i != 0 && noizeFilter) graph[i] = graph[i - 1];
 
@@ -263,8 +257,7 @@ public class middlewear : Singleton<middlewear>
         byte[] _tempData = myFunctions.getDownScaledData(myFunctions.subArray(originData, startPos, length), graphLength, ref curAvr, ref curMin, ref curMax);
 
         //가로선(중간값)의 위치를 평균값으로 정한다.
-        float _logicMiddle = 0;
-        _logicMiddle = VirtualDevice.Data2Volt((int)curAvr);
+        float _logicMiddle = VirtualDevice.Data2Volt((int)curAvr);
 
         minVolt = 9999;
         maxVolt = -9999;
@@ -273,12 +266,7 @@ public class middlewear : Singleton<middlewear>
         //각 데이터를 전압으로 바꾸고 그래프 비율로 변환한다.
         for (int i = 0; i < _tempData.Length; i++)
         {
-            float prev = graph[i == 0 ? i : i - 1];
-            float next = graph[i == _tempData.Length - 1 ? i : i + 1];
-
-            float _byte = _tempData[i];
-
-            float _volt = VirtualDevice.Data2Volt((int)_byte);
+            float _volt = VirtualDevice.Data2Volt(_tempData[i]);
             graph[i] = volt2RatioOfAC(_volt, _logicMiddle, refMaxVolt);
             if (graph[i] > 1 && i != 0) graph[i] = graph[i - 1];
 

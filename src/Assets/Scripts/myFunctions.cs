@@ -26,12 +26,10 @@ public static class  myFunctions
     {
         
         byte[] data = originData;
-        byte value1,value2;
-        bool foundPass = false;
+        byte value1;
         for (int i = (int)(data.Length * 0.5) - 2; i > 1; i--)
         {
             value1 = data[i - 1];
-            value2 = data[i];
             byte value3 = data[i + 1];
             if (triggerValue > value1 && triggerValue < value3)
             {
@@ -43,7 +41,6 @@ public static class  myFunctions
         for (int i=startPos+2;i<data.Length-1;i++)
         {
             value1 = data[i - 1];
-            value2 = data[i];
             byte value3 = data[i + 1];
             if (triggerValue>value1 && triggerValue<value3)
             {
@@ -58,10 +55,7 @@ public static class  myFunctions
     {
         
         System.GC.Collect();
-        int threshold = (int)((max - min) * 0.5);
-
         byte[] data = originData;
-        byte value1, value2;
         byte avr_integer = (byte)avr;
         int checkLength = 100;
         startPos = 0;
@@ -136,14 +130,9 @@ public static class  myFunctions
     {
 
         System.GC.Collect();
-        int threshold = (int)((max - min) * 0.5);
-
         byte[] data = originData;
-        byte value1, value2;
         byte avr_integer = (byte)avr;
-        int checkLength = 50;
         List<int> dataPoint = new List<int>();
-        int zeroCounter = 0;
         for (int i = 1000; i < data.Length - 1000; i++)
         {
             bool sign = getSign(data[i] - avr_integer);
@@ -181,7 +170,7 @@ public static class  myFunctions
             int space = dataPoint[i + 1] - dataPoint[i];
             avr_Freq_between = avr_Freq_between + space;
         }
-        avr_Freq_between = avr_Freq_between / ((float)dataPoint.Count - 1);
+        avr_Freq_between = avr_Freq_between / (dataPoint.Count - 1);
         int targetIndex = 0;
         float minError = 1000000 * 1000;
         for (int i=0;i<dataPoint.Count-1;i++)
@@ -232,9 +221,9 @@ public static class  myFunctions
             int avrData = 0;
             for (int n = 0; n < upscaleSize; n++)
             {
-                avrData = avrData + (int)originData[i * upscaleSize + n];
+                avrData = avrData + originData[i * upscaleSize + n];
             }
-            float upscaledOnPos = (float)(avrData) / (float)upscaleSize;
+            float upscaledOnPos = (float)avrData / upscaleSize;
             downScaledData[i] = (byte)(upscaledOnPos);
             
             volt += VirtualDevice.Data2Volt((int)upscaledOnPos) * VirtualDevice.Data2Volt((int)upscaledOnPos);
@@ -266,11 +255,11 @@ public static class  myFunctions
             float avrData = 0;
             for (int n = 0; n < upscaleSize; n++)
             {
-                avrData = avrData + (float)originData[i * upscaleSize + n];
+                avrData = avrData + originData[i * upscaleSize + n];
             }
             
 
-            float upscaledOnPos = (float)(avrData) / (float)upscaleSize;
+            float upscaledOnPos = avrData / upscaleSize;
             
             downScaledData[i] = upscaledOnPos;
            
@@ -306,7 +295,7 @@ public static class  myFunctions
             for (int n = 0; n < upscaleSize; n++)
             {
                 byte data = originData[i * upscaleSize + n];
-                avrData = avrData + (int)data;
+                avrData = avrData + data;
                 
                 if (data == 0)
                 {
@@ -325,12 +314,12 @@ public static class  myFunctions
                 }
             }
             sumOfData = sumOfData + avrData;
-            float upscaledOnPos = (float)(avrData) / (float)upscaleSize;//average
+            float upscaledOnPos = (float)avrData / upscaleSize;//average
             downScaledData[i] = (byte)(upscaledOnPos);
             
 
         }
-        average = (float)(sumOfData-maxData-minData) / (float)(originData.Length-2-zeroCnt);
+        average = (float)(sumOfData-maxData-minData) / (originData.Length-2-zeroCnt);
         return downScaledData;
     }
     public static byte[] getDownScaledData(byte[] originData, int graphLength, ref float average)
@@ -346,15 +335,15 @@ public static class  myFunctions
             for (int n = 0; n < upscaleSize; n++)
             {
                 byte data = originData[i * upscaleSize + n];
-                avrData = avrData + (int)data;
+                avrData = avrData + data;
             }
             sumOfData = sumOfData + avrData;
-            float upscaledOnPos = (float)(avrData) / (float)upscaleSize;//average
+            float upscaledOnPos = (float)avrData / upscaleSize;//average
             downScaledData[i] = (byte)(upscaledOnPos);
 
 
         }
-        average = (float)(sumOfData) / (float)(originData.Length);
+        average = (float)sumOfData / originData.Length;
         return downScaledData;
     }
 }

@@ -21,7 +21,6 @@ public class panel_Graph : Singleton<panel_Graph>
     public float highSideVoltage;
     public float liact;
 
-    int count;
     public UISlider slider_trigger_ch1, slider_trigger_ch2;
     
 
@@ -123,10 +122,6 @@ public class panel_Graph : Singleton<panel_Graph>
 
         if (isDraw)
         {
-            float freq_1 = Singleton<middlewear>.Instance.freq_ch1;
-            float freq_2 = Singleton<middlewear>.Instance.freq_ch2;
-            float volt_1 = Singleton<middlewear>.Instance.rmsVolt_ch1;
-            float volt_2 = Singleton<middlewear>.Instance.rmsVolt_ch2;
             float[] graphdata1 = Singleton<middlewear>.Instance.graphdata_ch1;
             float[] graphdata2 = Singleton<middlewear>.Instance.graphdata_ch2;
             

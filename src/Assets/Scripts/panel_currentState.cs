@@ -22,7 +22,6 @@ public class panel_currentState : Singleton<panel_currentState>
     public float errorSection1=0;
     public float errorSection2=0;
 
-    int count;
     void Start()
     {
         errorSection1 = PlayerPrefs.GetFloat("errorSection1",5);

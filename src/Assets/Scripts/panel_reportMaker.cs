@@ -1,7 +1,6 @@
 using UnityEngine;
 using Path = System.IO.Path;
 using System.Diagnostics;
-using Process = System.Diagnostics.Process;
 using DateTime = System.DateTime;
 
 public class panel_reportMaker : Singleton<panel_reportMaker>
