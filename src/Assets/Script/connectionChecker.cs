@@ -11,7 +11,7 @@ public class connectionChecker : Singleton<connectionChecker>
     public delegate void callbackBool(bool state);
     public GameObject panel_connection;
 
-    private ArrayList onConntectionStateChangedList = new ArrayList();
+    private ArrayList onConnectionStateChangedList = new ArrayList();
     private bool disconnectedTrigged;
     private bool connectedTrigged;
 
@@ -32,7 +32,7 @@ public class connectionChecker : Singleton<connectionChecker>
                 if (!disconnectedTrigged)
                 {
                     panel_connection.SetActive(true);
-                    foreach (var _callback in onConntectionStateChangedList)
+                    foreach (var _callback in onConnectionStateChangedList)
                         ((callbackBool)_callback).Invoke(false);
                     disconnectedTrigged = true;
                     connectedTrigged = false;
@@ -43,7 +43,7 @@ public class connectionChecker : Singleton<connectionChecker>
                 if (!connectedTrigged)
                 {
                     panel_connection.SetActive(false);
-                    foreach (var _callback in onConntectionStateChangedList)
+                    foreach (var _callback in onConnectionStateChangedList)
                         ((callbackBool)_callback).Invoke(true);
                     disconnectedTrigged = false;
                     connectedTrigged = true;
@@ -55,9 +55,9 @@ public class connectionChecker : Singleton<connectionChecker>
     }
 
     //연결 상태가 바뀔 때 호출될 콜백을 등록합니다.
-    public void addOnDisconnected(callbackBool callback)
+    public void addOnConnectionStateChanged(callbackBool callback)
     {
-        onConntectionStateChangedList.Add(callback);
+        onConnectionStateChangedList.Add(callback);
     }
 
 }

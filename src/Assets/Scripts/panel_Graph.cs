@@ -78,7 +78,7 @@ public class panel_Graph : Singleton<panel_Graph>
         setMaxVolt_ch2();
         setPresentPriod();
 
-        Singleton<connectionChecker>.Instance.addOnDisconnected(OnDeviceConnectedStateChanged);
+        Singleton<connectionChecker>.Instance.addOnConnectionStateChanged(OnDeviceConnectedStateChanged);
 
             
     }

@@ -31,13 +31,13 @@ public class panel_parent : MonoBehaviour
     }
     void OnCameraCaptured(Texture2D capture)
     {
-        float toptt = Singleton<panel_Graph>.Instance.highSideVoltage;
-        float bottomtt = Singleton<panel_Graph>.Instance.lowSideVoltage;
+        float highVolt = Singleton<panel_Graph>.Instance.highSideVoltage;
+        float lowVolt = Singleton<panel_Graph>.Instance.lowSideVoltage;
         float liact = Singleton<panel_Graph>.Instance.liact;
 
-        float r = toptt / bottomtt;
+        float r = highVolt / lowVolt;
         Singleton<VectorLine>.Instance.drawLines = false;
         Singleton<panel_reportMaker>.Instance.gameObject.SetActive(true);
-        Singleton<panel_reportMaker>.Instance.renewUI(toptt, bottomtt, liact,"1:"+r.ToString("N1"), "문제없음", capture);
+        Singleton<panel_reportMaker>.Instance.renewUI(highVolt, lowVolt, liact,"1:"+r.ToString("N1"), "문제없음", capture);
     }
 }

@@ -76,7 +76,7 @@ public class panel_reportMaker : Singleton<panel_reportMaker>
         
   
 
-        startInfo.Arguments = cov(outputpath) + " " + cov(label_date.text) + " " + cov(label_tranformNumber.text) + " " + cov(label_highVolt.text) + " " + cov(label_lowVolt.text) + " " + cov(label_ratio.text) + " " + cov(label_result.text) +" "+ cov(label_liactance.text) + " " + cov(savePath);
+        startInfo.Arguments = quote(outputpath) + " " + quote(label_date.text) + " " + quote(label_tranformNumber.text) + " " + quote(label_highVolt.text) + " " + quote(label_lowVolt.text) + " " + quote(label_ratio.text) + " " + quote(label_result.text) +" "+ quote(label_liactance.text) + " " + quote(savePath);
         startInfo.CreateNoWindow = true;
         startInfo.WindowStyle = ProcessWindowStyle.Hidden;
         startInfo.UseShellExecute = false;
@@ -89,7 +89,7 @@ public class panel_reportMaker : Singleton<panel_reportMaker>
     {
         close();
     }
-    string cov(string str)
+    string quote(string str)
     {
         return "\"" + (str ?? string.Empty).Replace("\"", "\\\"") + "\"";
     }
