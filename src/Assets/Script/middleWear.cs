@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 public class middlewear : Singleton<middlewear>
 {
@@ -408,8 +409,8 @@ public class middlewear : Singleton<middlewear>
             myFunctions.getDivdeDataAs2(originData, ref data1, ref data2);
             int length = VirtualDevice.Instance.getRequiredBufferLength(presentedPreiodMS) / VirtualDevice.Instance.getEnabledChanelCount();
             float graphMax = 0, graphMin = 0;
-            graphdata_ch1 = getGraphData(data1, 0, length, 500, ref graphMax, ref graphMin, presentmaxVolt_ch1, (float)System.Linq.Enumerable.Average(data1, b => (int)b), calebration1);
-            graphdata_ch2 = getGraphData(data2, 0, length, 500, ref graphMax, ref graphMin, presentmaxVolt_ch2, (float)System.Linq.Enumerable.Average(data2, b => (int)b), calebration2);
+            graphdata_ch1 = getGraphData(data1, 0, length, 500, ref graphMax, ref graphMin, presentmaxVolt_ch1, (float)data1.Average(b => b), calebration1);
+            graphdata_ch2 = getGraphData(data2, 0, length, 500, ref graphMax, ref graphMin, presentmaxVolt_ch2, (float)data2.Average(b => b), calebration2);
         }
     }
 }

@@ -52,7 +52,7 @@ public class panel_adjust : MonoBehaviour
     {
         int ch1 = int.Parse(input_truthvalue_ch1.text);
         int ch2 = int.Parse(input_truthvalue_ch2.text);
-        Singleton<middlewear>.Instance.set_truthRatio((float)ch1/(float)ch2);
+        Singleton<middlewear>.Instance.set_truthRatio((float)ch1/ch2);
         PlayerPrefs.SetInt("truthvalue_ch1", ch1);
         PlayerPrefs.SetInt("truthvalue_ch2", ch2);
 
